@@ -1,0 +1,16 @@
+/*
+ * Holds inspector help text and a lock flag, which the context menu entry clears.
+ */
+using UnityEngine;
+
+public class CFX_InspectorHelp : MonoBehaviour {
+	public bool Locked = false;
+	public string Title;
+	public string HelpText;
+	public int MsgType = 0;
+	
+	[ContextMenu("Unlock editing")]
+	void Unlock () {
+		Locked = false;
+	}
+}

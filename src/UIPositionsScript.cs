@@ -1,0 +1,14 @@
+using UnityEngine;
+
+public class UIPositionsScript : MonoBehaviour {
+
+    public GameObject startPosition;
+    public GameObject finalPosition;
+	
+	void Awake()
+    {
+        
+       
+    }
+
+}
