@@ -274,7 +274,7 @@ public class GameSceneManager : MonoBehaviour {
 		vehicle2DController.enabled = true;
 		vehicle2DController.enabled = false;
 		vehicle.transform.GetChild(0).gameObject.GetComponent<Rigidbody2D>().Sleep();
-        vehicle.transform.GetChild(0).gameObject.GetComponent<Rigidbody2D>().Sleep();
+        vehicle.transform.GetChild(1).gameObject.GetComponent<Rigidbody2D>().Sleep();
 		inGameUI.SetActive(false);
 
 		int coinCollected = vehicle2DController.coinCount;
@@ -289,7 +289,7 @@ public class GameSceneManager : MonoBehaviour {
 		int star = 0;
 		if(coinCollected < 10)
 				star = 0;
-			else if(coinCollected < 19)
+			else if(coinCollected < 20)
 				star = 1;
 			else if(coinCollected < 30)
 				star = 2;

@@ -1,20 +1,19 @@
 using System;
 using UnityEngine;
 
-public class Singleton<Instance>
-    : MonoBehaviour where Instance : Singleton<Instance> {
-    public static Instance instance;
+public partial class Singleton<T>
+    : MonoBehaviour where T : Singleton<T> {
     public bool isPersistant;
 
     public virtual void Awake() {
 
         if (isPersistant) {
             if (!instance)
-                instance = this as Instance;
+                instance = this as T;
             else
                 UnityEngine.Object.DestroyObject(gameObject);
             UnityEngine.Object.DontDestroyOnLoad(gameObject);
         } else
-            instance = this as Instance;
+            instance = this as T;
     }
 }

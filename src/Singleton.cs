@@ -9,7 +9,7 @@ using UnityEngine;
 ///   such as `T myT = new T();`
 /// To prevent that, add `protected T () {}` to your singleton class.
 /// </summary>
-public class Singleton<T> : MonoBehaviour where T : MonoBehaviour
+public partial class Singleton<T> : MonoBehaviour where T : Singleton<T>
 {
 	private static T instance;
 	

@@ -1,0 +1,54 @@
+// Shared helper: a fresh data folder and engine per test, the player's commands, and what the screen shows.
+using System;
+using System.IO;
+using System.Linq;
+using UnityEngine;
+using UnityEngine.UI;
+using Xunit;
+
+[assembly: CollectionBehavior(DisableTestParallelization = true)]
+
+public abstract class GameTest : IDisposable
+{
+	protected readonly string data = Path.Combine(Path.GetTempPath(), "cargame-" + Guid.NewGuid());
+	protected readonly StringWriter output = new StringWriter();
+
+	protected GameTest() { Console.SetOut(output); }
+
+	public void Dispose()
+	{
+		Engine.Quit();
+		Assert.DoesNotContain("Exception", output.ToString());
+		Directory.Delete(data, true);
+	}
+
+	protected void Start(int scene = 0) { Host.Start(data, scene); }
+
+	protected void Do(params string[] commands) { foreach (var c in commands) Assert.True(Host.Run(c)); }
+
+	/// <summary>The object, active or not, whose path is or ends in path.</summary>
+	protected static GameObject Obj(string path)
+	{
+		return Engine.Objects.First(go => Host.Path(go) == path || Host.Path(go).EndsWith("/" + path));
+	}
+	protected static T Get<T>(string path) { return Obj(path).GetComponent<T>(); }
+	protected static string Text(string path) { return Get<Text>(path).text; }
+	protected static T Script<T>() where T : UnityEngine.Object { return UnityEngine.Object.FindObjectOfType<T>(); }
+	protected static GameSettings Settings { get { return Script<GameSettings>(); } }
+
+	/// <summary>From MainScene's start menu to the vehicle select.</summary>
+	protected void ToVehicleSelect() { Start(1); Do("wait 2", "tap PlayButton", "wait 2.5"); }
+
+	/// <summary>From MainScene's start menu into level n's scene, with car 0.</summary>
+	protected void ToLevel(int n)
+	{
+		ToVehicleSelect();
+		Do("click Play", "wait 0.6", "click Play", "wait 0.6");
+		if (n > 1) Settings.gamePrefs.levelUnlocked[n] = true;
+		Host.Click("LevelSelect/" + n);
+		Do("wait 3.5");
+	}
+
+	/// <summary>Starts a run of GamePrefs saved on the first: quits and starts again on the same data folder.</summary>
+	protected void Restart(int scene = 1) { Engine.Quit(); Start(scene); }
+}
