@@ -25,6 +25,8 @@ namespace UnityEngine
 		/// <summary>Forgets every object, scene, resource and time: a fresh engine (tests start with it).</summary>
 		public static void Reset()
 		{
+			foreach (var go in objects)
+				foreach (var o in go.components.Append<Object>(go)) o.destroyed = true;
 			objects.Clear(); destroyQueue.Clear(); coroutines.Clear(); resources.Clear(); scenes.Clear();
 			pendingScene = null; fixedTime = 0; frameCount = 0;
 			Time.timeScale = 1; Time.time = 0;

@@ -2,6 +2,7 @@
 using System;
 using System.IO;
 using System.Linq;
+using System.Reflection;
 using UnityEngine;
 using UnityEngine.UI;
 using Xunit;
@@ -13,12 +14,21 @@ public abstract class GameTest : IDisposable
 	protected readonly string data = Path.Combine(Path.GetTempPath(), "cargame-" + Guid.NewGuid());
 	protected readonly StringWriter output = new StringWriter();
 
-	protected GameTest() { Console.SetOut(output); }
+	/// <summary>The scripts' static fields as a new run starts with them: each test is a new run.</summary>
+	static readonly (FieldInfo field, object value)[] statics = typeof(GameSettings).Assembly.GetTypes()
+		.Where(t => !t.ContainsGenericParameters).SelectMany(t => t.GetFields(BindingFlags.Static | BindingFlags.Public | BindingFlags.NonPublic))
+		.Where(f => !f.IsLiteral && !f.IsInitOnly).Select(f => (f, f.GetValue(null))).ToArray();
+
+	protected GameTest()
+	{
+		Console.SetOut(output);
+		foreach (var (field, value) in statics) field.SetValue(null, value);
+	}
 
 	public void Dispose()
 	{
 		Engine.Quit();
-		Assert.DoesNotContain("Exception", output.ToString());
+		Assert.False(output.ToString().Contains("Exception"), output.ToString());
 		Directory.Delete(data, true);
 	}
 
@@ -43,10 +53,17 @@ public abstract class GameTest : IDisposable
 	protected void ToLevel(int n)
 	{
 		ToVehicleSelect();
+		Settings.gamePrefs.levelUnlocked[n] = true;
 		Do("click Play", "wait 0.6", "click Play", "wait 0.6");
-		if (n > 1) Settings.gamePrefs.levelUnlocked[n] = true;
 		Host.Click("LevelSelect/" + n);
 		Do("wait 3.5");
+	}
+
+	/// <summary>Runs frames until done holds, for at most the given seconds.</summary>
+	protected static void WaitUntil(Func<bool> done, float seconds)
+	{
+		for (int i = 0; i < seconds / 0.02f && !done(); i++) Engine.Frame();
+		Assert.True(done());
 	}
 
 	/// <summary>Starts a run of GamePrefs saved on the first: quits and starts again on the same data folder.</summary>
