@@ -171,9 +171,11 @@ public class JobTests : GameTest
 	public void A_checkpoint_becomes_the_respawn_point_once()
 	{
 		ToLevel(1);
-		Do("press Gas", "wait 2.5", "release Gas");
+		Do("press Gas");
+		WaitUntil(() => Active("CheckPoint/Flag"), 3);
+		Assert.Equal("Sound17", Get<AudioSource>("SoundManager").clip.name);
+		Do("release Gas", "wait 1");
 		var gm = Script<GameSceneManager>();
-		Assert.True(Active("CheckPoint/Flag"));
 		Assert.Equal(Pos("CheckPoint").x, gm.lastCheckPoint.x);
 		Assert.False(Get<BoxCollider2D>("CheckPoint").enabled);
 	}
@@ -227,7 +229,9 @@ public class JobTests : GameTest
 		Assert.Equal(19, Settings.gamePrefs.totalCoin);
 		Assert.Equal(1, Settings.gamePrefs.levelStarts[4]);
 		Assert.True(Settings.gamePrefs.levelUnlocked[5]);
+		var stop = Pos("Vehicle").x;
 		Do("wait 5");
+		Assert.Equal(stop, Pos("Vehicle").x, 0);
 		Assert.Equal("19", Text("EndCoins"));
 		Assert.Equal(1, Obj("EndPanel/Stars/Star0/On").transform.localScale.x, 2);
 		Assert.Equal(0, Obj("EndPanel/Stars/Star1/On").transform.localScale.x, 2);
@@ -300,6 +304,12 @@ public class JobTests : GameTest
 		Assert.True(Active("SoundButton/Off"));
 		Do("wait 2", "tap PlayButton", "wait 0.1");
 		Assert.False(Get<AudioSource>("SoundManager").isPlaying);
+		ToLevel(1);
+		Assert.True(Active("PausePanel/SoundButton/Off") && !Active("PausePanel/MusicButton/Off"));
+		Do("click PausePanel/SoundButton", "click PausePanel/MusicButton");
+		Assert.True(Active("PausePanel/MusicButton/Off") && !Active("PausePanel/SoundButton/Off"));
+		Assert.False(Get<AudioSource>("MusicManager").isPlaying);
+		Assert.Equal(1, PlayerPrefs.GetInt("Sound", 0));
 	}
 
 	[Fact]

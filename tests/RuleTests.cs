@@ -93,6 +93,20 @@ public class RuleTests : GameTest
 	}
 
 	[Fact]
+	public void The_head_touching_the_ground_crashes_each_time()
+	{
+		ToLevel(1);
+		for (int crash = 0; crash < 2; crash++)
+		{
+			Obj("Vehicle").transform.eulerAngles = new Vector3(0, 0, 180);
+			WaitUntil(() => !Obj("Gas").activeSelf, 1);
+			Do("wait 2.1");
+			Assert.True(Obj("Gas").activeSelf);
+		}
+		Assert.Equal(2, Script<GameSceneManager>().crashcount);
+	}
+
+	[Fact]
 	public void Too_few_coins_buy_neither_a_car_nor_a_part_and_shake_the_coin_text()
 	{
 		ToVehicleSelect();
