@@ -1,7 +1,8 @@
 // Plain stand-in of the Unity engine's 2D physics (not Unity): axis-aligned shapes, gravity and forces,
 // wheel motors, push-out from solid colliders with an exact rest, trigger and collision messages,
 // OverlapCircle and the point Raycast. No rotation dynamics and no friction model beyond a grounded
-// body slowing down.
+// body slowing down. A body put to Sleep() stands still (and a sleeping wheel drives nothing) until a force
+// or a change of body type wakes it.
 using System.Collections.Generic;
 using System.Linq;
 
