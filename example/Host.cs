@@ -28,11 +28,17 @@ public static class Host
 		return go.transform.parent == null ? go.name : Path(go.transform.parent.gameObject) + "/" + go.name;
 	}
 
+	/// <summary>Whether the object's path is name or ends in it.</summary>
+	public static bool PathEndsIn(GameObject go, string name)
+	{
+		var path = Path(go);
+		return path == name || path.EndsWith("/" + name);
+	}
+
 	/// <summary>The active object named name, or whose path ends in name, that has a T.</summary>
 	public static GameObject Find<T>(string name)
 	{
-		return Engine.Objects.FirstOrDefault(go => go.activeInHierarchy && go.GetComponent<T>() != null
-			&& (Path(go) == name || Path(go).EndsWith("/" + name)));
+		return Engine.Objects.FirstOrDefault(go => go.activeInHierarchy && go.GetComponent<T>() != null && PathEndsIn(go, name));
 	}
 
 	/// <summary>Runs one command line; returns false when it is not understood.</summary>
@@ -48,7 +54,7 @@ public static class Host
 			case "press":
 			case "release": Pedal(arg, command == "press"); return true;
 			case "tap": Tap(arg); return true;
-			case "key": Engine.Key(KeyCode.Space); Engine.Frame(); return arg == "space";
+			case "key" when arg == "space": Engine.Key(KeyCode.Space); Engine.Frame(); return true;
 			case "show": Show(); return true;
 		}
 		Console.WriteLine("unknown command: " + line.Trim());

@@ -39,7 +39,7 @@ public abstract class GameTest : IDisposable
 	/// <summary>The object, active or not, whose path is or ends in path.</summary>
 	protected static GameObject Obj(string path)
 	{
-		return Engine.Objects.First(go => Host.Path(go) == path || Host.Path(go).EndsWith("/" + path));
+		return Engine.Objects.First(go => Host.PathEndsIn(go, path));
 	}
 	protected static T Get<T>(string path) { return Obj(path).GetComponent<T>(); }
 	protected static string Text(string path) { return Get<Text>(path).text; }
