@@ -69,7 +69,7 @@ namespace UnityEngine
 			frameCount++;
 			Time.deltaTime = Time.unscaledDeltaTime * Time.timeScale;
 			Time.time += Time.deltaTime;
-			foreach (var mb in Scripts().Where(m => m.isOn && !m.started))
+			foreach (var mb in Scripts())
 				if (mb.isOn && !mb.started) { mb.started = true; Call(mb, "Start", null); }
 			fixedTime += Time.deltaTime;
 			while (fixedTime >= Time.fixedDeltaTime - 1e-6)
@@ -153,13 +153,12 @@ namespace UnityEngine
 		{
 			var go = mb.gameObject;
 			if (building || go.prefab || mb.destroyed) return;
-			bool active = go.activeInHierarchy;
-			if (active && !mb.awoken)
+			if (go.activeInHierarchy && !mb.awoken)
 			{
 				mb.awoken = true;
 				Call(mb, "Awake", null);
 			}
-			bool on = go.activeInHierarchy && mb.enabled && !mb.destroyed;
+			bool on = go.activeInHierarchy && mb.enabled;
 			if (on != mb.isOn)
 			{
 				mb.isOn = on;

@@ -45,7 +45,7 @@ namespace UnityEngine
 			get
 			{
 				for (var t = transform; t != null; t = t.parent)
-					if (t.GetComponent<Rigidbody2D>() != null) return t.GetComponent<Rigidbody2D>();
+					if (t.GetComponent<Rigidbody2D>() is Rigidbody2D body) return body;
 				return null;
 			}
 		}
@@ -160,8 +160,8 @@ namespace UnityEngine
 			foreach (var rb in moving)
 			{
 				var own = all.Where(c => !c.isTrigger && Inside(c, rb.transform)).ToList();
-				var solid = all.Where(c => !c.isTrigger && !Inside(c, rb.transform)).ToList();
-				bool Touches(Collider2D c) { return solid.Any(s => Meets(c.Bounds, s.Bounds, 0.01f)); }
+				var solid = all.Where(c => !c.isTrigger && !Inside(c, rb.transform)).Select(c => c.Bounds).ToList();
+				bool Touches(Collider2D c) { var a = c.Bounds; return solid.Any(b => Meets(a, b, 0.01f)); }
 				rb.velocity += gravity * dt + rb.pendingForce * (dt / rb.mass);
 				rb.pendingForce = Vector2.zero;
 				bool driven = false;
@@ -181,9 +181,9 @@ namespace UnityEngine
 				rb.transform.position = before + (Vector3)(rb.velocity * dt);
 				for (int pass = 0; pass < 3; pass++)
 					foreach (var c in own)
-						foreach (var s in solid)
+						foreach (var b in solid)
 						{
-							Box a = c.Bounds, b = s.Bounds;
+							var a = c.Bounds;
 							if (!Meets(a, b, -1e-5f)) continue;
 							float up = b.maxY - a.minY, down = a.maxY - b.minY, right = b.maxX - a.minX, left = a.maxX - b.minX;
 							float dy = up < down ? up : -down, dx = right < left ? right : -left;
@@ -199,12 +199,13 @@ namespace UnityEngine
 		static void Contacts(List<Collider2D> all, List<Rigidbody2D> moving)
 		{
 			var now = new HashSet<(Collider2D, Collider2D)>();
+			var bounds = all.ToDictionary(c => c, c => c.Bounds, ReferenceEqualityComparer.Instance);
 			foreach (var rb in moving)
 				foreach (var c in all.Where(c => Inside(c, rb.transform)))
 					foreach (var s in all.Where(s => !Inside(s, rb.transform)))
 					{
 						var pair = c.GetHashCode() < s.GetHashCode() ? (c, s) : (s, c);
-						if (!c.Live || !s.Live || !Meets(c.Bounds, s.Bounds, 0.01f) || !now.Add(pair) || touching.Contains(pair)) continue;
+						if (!c.Live || !s.Live || !Meets(bounds[c], bounds[s], 0.01f) || !now.Add(pair) || touching.Contains(pair)) continue;
 						bool trigger = c.isTrigger || s.isTrigger;
 						Send(c, s, trigger);
 						if (c.Live && s.Live) Send(s, c, trigger);
