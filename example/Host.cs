@@ -35,10 +35,28 @@ public static class Host
 		return path == name || path.EndsWith("/" + name);
 	}
 
-	/// <summary>The active object named name, or whose path ends in name, that has a T.</summary>
+	/// <summary>The active object named name, or whose path ends in name, that has a T; one on the screen first.</summary>
 	public static GameObject Find<T>(string name)
 	{
-		return Engine.Objects.FirstOrDefault(go => go.activeInHierarchy && go.GetComponent<T>() != null && PathEndsIn(go, name));
+		return Engine.Objects.Where(go => go.activeInHierarchy && go.GetComponent<T>() != null && PathEndsIn(go, name)).OrderBy(go => !OnScreen(go)).FirstOrDefault();
+	}
+
+	/// <summary>A world point on the screen, from its centre: the inverse of Camera.ScreenToWorldPoint.</summary>
+	static Vector3 ScreenPoint(Camera cam, Vector3 p)
+	{
+		float unit = cam.orthographicSize / (Screen.height / 2f);
+		Vector3 c = cam.transform.position;
+		return new Vector3((p.x - c.x) / unit, (p.y - c.y) / unit, 0);
+	}
+
+	/// <summary>Whether the object lies on the 1280 x 720 screen, not at scale zero: the UI as placed (centred on 0, 0),
+	/// what lives in the world (sprites, bodies, colliders, effects) as the camera sees it.</summary>
+	static bool OnScreen(GameObject go)
+	{
+		var cam = Camera.main;
+		bool world = go.GetComponent<SpriteRenderer>() != null || go.GetComponent<Rigidbody2D>() != null || go.GetComponent<Collider2D>() != null || go.GetComponent<ParticleSystem>() != null;
+		Vector3 p = world && cam != null ? ScreenPoint(cam, go.transform.position) : go.transform.position, scale = go.transform.lossyScale;
+		return Math.Abs(p.x) <= Screen.width / 2f && Math.Abs(p.y) <= Screen.height / 2f && scale.x != 0 && scale.y != 0;
 	}
 
 	/// <summary>Runs one command line; returns false when it is not understood.</summary>
@@ -64,9 +82,10 @@ public static class Host
 	public static void Click(string name)
 	{
 		var control = Find<Button>(name);
-		if (control == null || !control.GetComponent<Button>().interactable)
+		var fault = control == null ? "no such active control" : !OnScreen(control) ? "not on the screen" : !control.GetComponent<Button>().interactable ? "not interactable" : null;
+		if (fault != null)
 		{
-			Console.WriteLine("cannot click " + name + ": " + (control == null ? "no such active control" : "not interactable"));
+			Console.WriteLine("cannot click " + name + ": " + fault);
 			return;
 		}
 		if (EventSystem.current != null) EventSystem.current.currentSelectedGameObject = control;
@@ -94,22 +113,29 @@ public static class Host
 			Console.WriteLine("cannot tap " + name + ": no such active object");
 			return;
 		}
-		var cam = Camera.main;
-		float unit = cam.orthographicSize / (Screen.height / 2f);
-		Vector3 p = target.transform.position, c = cam.transform.position;
-		Engine.Click(new Vector3(Screen.width / 2f + (p.x - c.x) / unit, Screen.height / 2f + (p.y - c.y) / unit, 0));
+		Engine.Click(ScreenPoint(Camera.main, target.transform.position) + new Vector3(Screen.width / 2f, Screen.height / 2f, 0));
 		Engine.Frame();
 	}
 
 	public static void Show()
 	{
 		Console.WriteLine("scene: " + Application.loadedLevelName);
-		foreach (var go in Engine.Objects.Where(o => o.activeInHierarchy).ToArray())
+		if (Camera.main is Camera cam) Console.WriteLine("camera: at " + cam.transform.position + ", size " + cam.orthographicSize.ToString("F2"));
+		foreach (var go in Engine.Objects.Where(o => o.activeInHierarchy && OnScreen(o)).ToArray())
 		{
 			var path = Path(go);
 			if (go.GetComponent<Text>() is Text text) Console.WriteLine(path + ": " + text.text);
-			if (go.GetComponent<Button>() is Button button) Console.WriteLine(path + ": " + (button.interactable ? "interactable" : "not interactable"));
-			if (go.GetComponent<Image>() is Image image && image.fillAmount < 1) Console.WriteLine(path + ": filled " + image.fillAmount.ToString("F2"));
+			var button = go.GetComponent<Button>();
+			if (button != null) Console.WriteLine(path + ": " + (button.interactable ? "interactable" : "not interactable"));
+			if (go.GetComponent<Image>() is Image image)
+			{
+				var white = image.color.r == 1 && image.color.g == 1 && image.color.b == 1 && image.color.a == 1;
+				if (image.fillAmount < 1) Console.WriteLine(path + ": filled " + image.fillAmount.ToString("F2"));
+				else if (!white) Console.WriteLine(path + ": colour " + image.color);
+				else if (button == null) Console.WriteLine(path + ": shown");
+			}
+			if (go.GetComponent<SpriteRenderer>() is SpriteRenderer sprite) Console.WriteLine(path + ": " + (sprite.sprite != null ? "sprite " + sprite.sprite.name : "shown"));
+			if (go.GetComponent<ParticleSystem>() is ParticleSystem effect && effect.isPlaying) Console.WriteLine(path + ": effect playing");
 			foreach (var audio in go.GetComponents<AudioSource>().Where(a => a.isPlaying))
 				Console.WriteLine(path + ": playing " + (audio.clip != null ? audio.clip.name : "nothing"));
 			if (go.GetComponent<Rigidbody2D>() != null) Console.WriteLine(path + ": at " + go.transform.position);

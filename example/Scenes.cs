@@ -60,7 +60,12 @@ public static class Scenes
 		return go;
 	}
 
-	static GameObject Mark(GameObject parent, string name = "Off", bool active = false) { return Obj(name, parent, 0, 0, active); }
+	static GameObject Mark(GameObject parent, string name = "Off", bool active = false)
+	{
+		var mark = Obj(name, parent, 0, 0, active);
+		mark.AddComponent<Image>();
+		return mark;
+	}
 
 	/// <summary>Gives a control the start and final points that UIManager slides it between, and puts it at the start.</summary>
 	static GameObject Slides(GameObject go, float startX, float startY, float finalX, float finalY)
@@ -106,7 +111,7 @@ public static class Scenes
 		var panel = Obj("Loading", null, 0, 0, false);
 		var loading = panel.AddComponent<LoadingAnimation>();
 		Obj("Bar", panel).AddComponent<Image>().fillAmount = 0;
-		loading.lights = Enumerable.Range(1, 3).Select(i => Obj("Light" + i, panel, 0, 0, false)).ToArray();
+		loading.lights = Enumerable.Range(1, 3).Select(i => Mark(panel, "Light" + i)).ToArray();
 		loading.tipText = Label("TipText", Obj("Tip", panel));
 		loading.tips = new string[0];
 		loading.blinkTimer = 0.6f;
@@ -227,7 +232,7 @@ public static class Scenes
 		playButton.AddComponent<BoxCollider2D>().size = new Vector2(2, 2);
 		playButton.AddComponent<TypeScript>();
 		Obj("Tip", playButton, 1, 0);
-		var effect = Obj("PlayEffect");
+		var effect = Obj("PlayEffect", null, 0, 0, false);
 		effect.AddComponent<ParticleSystem>();
 		effect.AddComponent<CFX_ShurikenThreadFix>();
 		Obj("Floor", null, 0, -5).AddComponent<BoxCollider2D>().size = new Vector2(40, 2);
@@ -369,7 +374,7 @@ public static class Scenes
 		var checkPoint = Obj("CheckPoint", points, 4 + 2.5f * (coins / 2) - 1.25f, 1.5f);
 		Trigger(checkPoint, 1, 4);
 		checkPoint.AddComponent<CheckPoint>();
-		Obj("Flag", checkPoint, 0, 1, false);
+		Obj("Flag", checkPoint, 0, 1, false).AddComponent<SpriteRenderer>();
 		var flag = Obj("FinalFlag", points, last + 4, 1.5f);
 		Trigger(flag, 2, 6);
 		flag.AddComponent<FinalFlagScript>();

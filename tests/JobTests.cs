@@ -245,9 +245,10 @@ public class JobTests : GameTest
 		GameSceneManager.gameCount = 3;
 		Do("press Gas", "wait 5.5");
 		Assert.True(Active("GaragePane") && !Active("EndPanel"));
-		Do("click GaragePane/Continue", "wait 1.5");
+		Do("wait 1", "click GaragePane/Continue", "wait 1.5");
 		Assert.True(Active("EndPanel"));
-		Do("click GaragePane/Garage", "wait 3.5");
+		GameSceneManager.gameCount = 3;
+		Do("click Retry", "wait 3.5", "press Gas", "wait 6.5", "click GaragePane/Garage", "wait 3.5");
 		Assert.Equal("MainScene", Application.loadedLevelName);
 		Do("wait 1");
 		Assert.True(Active("Customize/Colors"));
@@ -264,7 +265,7 @@ public class JobTests : GameTest
 		Assert.Equal(2, GameSceneManager.currentLevel);
 		Do("press Gas");
 		WaitUntil(() => Active("EndPanel"), 10);
-		Do("release Gas", "click Menu", "wait 3.5");
+		Do("release Gas", "wait 1", "click Menu", "wait 3.5");
 		Assert.Equal("MainScene", Application.loadedLevelName);
 		Do("wait 1");
 		Assert.True(Active("LevelSelect/3"));
@@ -306,7 +307,7 @@ public class JobTests : GameTest
 		Assert.False(Get<AudioSource>("SoundManager").isPlaying);
 		ToLevel(1);
 		Assert.True(Active("PausePanel/SoundButton/Off") && !Active("PausePanel/MusicButton/Off"));
-		Do("click PausePanel/SoundButton", "click PausePanel/MusicButton");
+		Do("click Pause", "wait 1", "click PausePanel/SoundButton", "click PausePanel/MusicButton");
 		Assert.True(Active("PausePanel/MusicButton/Off") && !Active("PausePanel/SoundButton/Off"));
 		Assert.False(Get<AudioSource>("MusicManager").isPlaying);
 		Assert.Equal(1, PlayerPrefs.GetInt("Sound", 0));
