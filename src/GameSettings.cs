@@ -17,6 +17,7 @@ public class GameSettings : MonoBehaviour {
 		Time.timeScale = 1;
 
 		string filePath = Application.persistentDataPath + "/GamePrefs.dat";
+		bool loaded = false;
 
 		if(File.Exists(filePath))
 		{
@@ -27,6 +28,7 @@ public class GameSettings : MonoBehaviour {
 				{
 					var binFormatter = new BinaryFormatter();
 					gamePrefs = (GamePrefs) binFormatter.Deserialize(stream);
+					loaded = true;
 					garageManager.SetVehicles(gamePrefs.numberOfVehicles);
 				}
 			}
@@ -34,7 +36,7 @@ public class GameSettings : MonoBehaviour {
 			{
 			}
 		}                
-		else
+		if(!loaded)
 		{			            
 			gamePrefs = new GamePrefs();
 			gamePrefs.numberOfVehicles = 0;

@@ -415,6 +415,7 @@ public class GarageManager : MonoBehaviour {
 
     public void NextButton() {
         if (!vehilceBuildStarted) {
+            gameController.gamePrefs.currentVehilceIndex = vehicleIndex;
             vehilceBuildStarted = true;
             OpenVehiclePanel(0);
             uiManager.VehicleSelectPanelUI(false);

@@ -34,8 +34,8 @@ public class LoadingAnimation : MonoBehaviour {
 	void Update () {
         if (startAnimation) {
 
-            generalTimer += 0.02f;
-            timer += 0.02f;
+            generalTimer += Time.unscaledDeltaTime;
+            timer += Time.unscaledDeltaTime;
             if (timer >= blinkTimer && !x) {
                 timer = 0;
                 lights[lightIndex].SetActive(true);

@@ -60,7 +60,10 @@ public class Vehicle2DController : MonoBehaviour
     // Update is called once per frame
     void Update()
     {
-
+        if (Input.GetKeyDown(KeyCode.Space) && Time.timeScale > 0)
+        {
+            UseTurbo();
+        }
     }
 
     void FixedUpdate()
@@ -164,10 +167,6 @@ public class Vehicle2DController : MonoBehaviour
         }
 
         rb.centerOfMass = transform.GetChild(2).transform.localPosition;
-        if (Input.GetKeyDown(KeyCode.Space))
-        {
-            UseTurbo();
-        }
     }
 
     void OnTriggerEnter2D(Collider2D coll)

@@ -59,6 +59,8 @@ public class JobTests : GameTest
 		Assert.True(Settings.gamePrefs.vehicleUNLockedStatus[1]);
 		Assert.Equal("50", Text("Coins/CoinText"));
 		Assert.True(Get<Button>("PlayPanel/Play").interactable);
+		Do("click Play");
+		Assert.Equal(1, Settings.gamePrefs.currentVehilceIndex);
 	}
 
 	[Fact]
@@ -214,7 +216,7 @@ public class JobTests : GameTest
 		Assert.InRange(Get<Image>("Boost").fillAmount, 0.4f, 0.6f);
 		Do("wait 10.5");
 		Assert.True(Get<Button>("Boost").interactable);
-		Do("key space");
+		Do("key space", "wait 0.02");
 		Assert.True(Script<Vehicle2DController>().GetComponent<Rigidbody2D>().velocity.x > 10);
 	}
 

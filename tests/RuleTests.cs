@@ -76,6 +76,12 @@ public class RuleTests : GameTest
 		Do("wait 0.1");
 		Assert.Equal(123, Settings.gamePrefs.totalCoin);
 		Assert.Equal("123", Text("CoinText"));
+		Engine.Quit();
+		File.WriteAllText(Path.Combine(data, "GamePrefs.dat"), "not a save");
+		Start(1);
+		Do("wait 2", "tap PlayButton", "wait 2.5", "click Play");
+		Assert.Equal(0, Settings.gamePrefs.totalCoin);
+		Assert.Equal(new[] { 1 }, On(Settings.gamePrefs.levelUnlocked));
 	}
 
 	[Theory, InlineData(1, false), InlineData(2, true)]
