@@ -78,8 +78,8 @@ public class RuleTests : GameTest
 		Assert.Equal("123", Text("CoinText"));
 		Engine.Quit();
 		File.WriteAllText(Path.Combine(data, "GamePrefs.dat"), "not a save");
-		Start(1);
-		Do("wait 2", "tap PlayButton", "wait 2.5", "click Play");
+		ToVehicleSelect();
+		Do("click Play");
 		Assert.Equal(0, Settings.gamePrefs.totalCoin);
 		Assert.Equal(new[] { 1 }, On(Settings.gamePrefs.levelUnlocked));
 	}
