@@ -149,7 +149,7 @@ public class GameSceneManager : MonoBehaviour {
 	public void L2()
 	{
 		left = false;
-		inGameUI.transform.GetChild(1).GetChild(0).GetComponent<Image>().color = new Color(255/255.0f,255/255.0f,255/255.0f,1.0f);
+		inGameUI.transform.GetChild(1).GetChild(0).GetComponent<Image>().color = Color.white;
 		iTween.ScaleTo(inGameUI.transform.GetChild(1).GetChild(0).gameObject, iTween.Hash("x",1.691731,"y",1.691731,"z",1.691731,"easetype",iTween.EaseType.linear,"time",0.3f,"ignoretimescale",true));
 	}
 
@@ -163,7 +163,7 @@ public class GameSceneManager : MonoBehaviour {
 	public void R2()
 	{
 		right = false;
-		inGameUI.transform.GetChild(0).GetChild(0).GetComponent<Image>().color = new Color(255/255.0f,255/255.0f,255/255.0f,1.0f);
+		inGameUI.transform.GetChild(0).GetChild(0).GetComponent<Image>().color = Color.white;
 		iTween.ScaleTo(inGameUI.transform.GetChild(0).GetChild(0).gameObject, iTween.Hash("x",1.612633f,"y",1.612633f,"z",1.612633f,"easetype",iTween.EaseType.linear,"time",0.3f,"ignoretimescale",true));
 	}
 
@@ -432,7 +432,7 @@ public class GameSceneManager : MonoBehaviour {
 		vehicle2DController.gameObject.GetComponent<Rigidbody2D>().mass = 100;//avoid flipping
 		sm.PlayTurbo();
 		right = true;
-		StartCoroutine(de());
+		StartCoroutine(EndBoost());
 		vehicle2DController.gameObject.GetComponent<Rigidbody2D>().AddRelativeForce( 350000 * new Vector3(transform.right.x,0 ,0));
 		vehicle2DController.gameObject.transform.GetChild(8).GetChild(0).gameObject.SetActive(true);
 		vehicle2DController.gameObject.transform.GetChild(8).GetChild(0).GetComponent<ParticleSystem>().Play();
@@ -441,7 +441,7 @@ public class GameSceneManager : MonoBehaviour {
 		boostButton.image.fillAmount = 0;
 	}
 
-	private IEnumerator de()
+	private IEnumerator EndBoost()
 	{
 		yield return new WaitForSeconds(0.5f);
 		right = false;
