@@ -39,7 +39,7 @@ public class Vehicle2DController : MonoBehaviour
     Quaternion currRotation;
     float deltaValue;
     bool rotationOn = false;
-    public float value = 0;
+    public float flipRotation = 0;
 
     public bool useTurbo = false;
 
@@ -73,7 +73,7 @@ public class Vehicle2DController : MonoBehaviour
         {
             if (fronWheelOnGround)
             {
-                value = 0;
+                flipRotation = 0;
                 motorFront.motorSpeed = speedF * movement * mult;
                 motorFront.maxMotorTorque = torqueF;
                 frontwheel.motor = motorFront;
@@ -82,7 +82,7 @@ public class Vehicle2DController : MonoBehaviour
 
             if (backWheelOnGround)
             {
-                value = 0;
+                flipRotation = 0;
                 motorBack.motorSpeed = speedB * movement * mult;
                 motorBack.maxMotorTorque = torqueB;
                 backwheel.motor = motorBack;
@@ -107,53 +107,45 @@ public class Vehicle2DController : MonoBehaviour
 
             if (gameSceneManager.right == true)
             {
-                Vector3 tmpAngles;
-                tmpAngles = new Vector3(0, 0,
+                transform.eulerAngles = new Vector3(0, 0,
                     transform.rotation.eulerAngles.z + carRotationSpeed * Time.fixedDeltaTime / 4);
-                transform.eulerAngles = tmpAngles;
-                value += carRotationSpeed * Time.fixedDeltaTime / 2;
-                if (Mathf.Abs(value) >= 200)
+                flipRotation += carRotationSpeed * Time.fixedDeltaTime / 2;
+                if (Mathf.Abs(flipRotation) >= 200)
                 {
-                    value = 0;
+                    flipRotation = 0;
                     SuccesfullFlip();
                 }
             }
             else if (gameSceneManager.left == true)
             {
-                Vector3 tmpAngles;
-                tmpAngles = new Vector3(0, 0,
+                transform.eulerAngles = new Vector3(0, 0,
                     transform.rotation.eulerAngles.z + -carRotationSpeed * Time.fixedDeltaTime / 4);
-                transform.eulerAngles = tmpAngles;
-                value -= carRotationSpeed * Time.fixedDeltaTime / 2;
-                if (Mathf.Abs(value) >= 200)
+                flipRotation -= carRotationSpeed * Time.fixedDeltaTime / 2;
+                if (Mathf.Abs(flipRotation) >= 200)
                 {
-                    value = 0;
+                    flipRotation = 0;
                     SuccesfullFlip();
                 }
             }
             else if (gameSceneManager.lastButtonIsRight == 1)
             {
-                Vector3 tmpAngles;
-                tmpAngles = new Vector3(0, 0,
+                transform.eulerAngles = new Vector3(0, 0,
                     transform.rotation.eulerAngles.z + carRotationSpeed * Time.fixedDeltaTime / 9);
-                transform.eulerAngles = tmpAngles;
-                value += carRotationSpeed * Time.fixedDeltaTime / 2;
-                if (Mathf.Abs(value) >= 200)
+                flipRotation += carRotationSpeed * Time.fixedDeltaTime / 2;
+                if (Mathf.Abs(flipRotation) >= 200)
                 {
-                    value = 0;
+                    flipRotation = 0;
                     SuccesfullFlip();
                 }
             }
             else if (gameSceneManager.lastButtonIsRight == 0)
             {
-                Vector3 tmpAngles;
-                tmpAngles = new Vector3(0, 0,
+                transform.eulerAngles = new Vector3(0, 0,
                     transform.rotation.eulerAngles.z + -carRotationSpeed * Time.fixedDeltaTime / 9);
-                transform.eulerAngles = tmpAngles;
-                value -= carRotationSpeed * Time.fixedDeltaTime / 2;
-                if (Mathf.Abs(value) >= 200)
+                flipRotation -= carRotationSpeed * Time.fixedDeltaTime / 2;
+                if (Mathf.Abs(flipRotation) >= 200)
                 {
-                    value = 0;
+                    flipRotation = 0;
                     SuccesfullFlip();
                 }
             }
@@ -173,8 +165,8 @@ public class Vehicle2DController : MonoBehaviour
     {
         if (coll.gameObject.GetComponent<TypeScript>())
         {
-            int value11 = coll.gameObject.GetComponent<TypeScript>().type;
-            if (value11 == 99 && !gameSceneManager.vehicleCrashed && gameSceneManager.gameStarted)
+            int type = coll.gameObject.GetComponent<TypeScript>().type;
+            if (type == 99 && !gameSceneManager.vehicleCrashed && gameSceneManager.gameStarted)
             {
                 coll.gameObject.GetComponent<BoxCollider2D>().enabled = false;
                 coll.gameObject.transform.parent = coinLerpPos.transform;
@@ -190,7 +182,7 @@ public class Vehicle2DController : MonoBehaviour
 
     public void ResetRotation()
     {
-        value = 0;
+        flipRotation = 0;
     }
 
     public void SuccesfullFlip()
@@ -202,10 +194,10 @@ public class Vehicle2DController : MonoBehaviour
     public void UseTurbo()
     {
         GetComponent<Rigidbody2D>().AddForce(250000 * transform.right);
-        StartCoroutine(turboTimer());
+        StartCoroutine(TurboTimer());
         transform.GetChild(8).GetChild(0).gameObject.SetActive(true);
     }
-    IEnumerator turboTimer ()
+    IEnumerator TurboTimer ()
     {
         yield return new WaitForSeconds(1);
         useTurbo = false;
