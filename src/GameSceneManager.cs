@@ -186,21 +186,21 @@ public class GameSceneManager : MonoBehaviour {
     {
         if (currentLevel < 7)
         {
-            loading.sceneIndex = "GameScene";
+            loading.sceneName = "GameScene";
         }
         else if (currentLevel < 12)
         {
-            loading.sceneIndex = "GameSceneCity";
+            loading.sceneName = "GameSceneCity";
 
         }
         else if (currentLevel < 16)
         {
-            loading.sceneIndex = "GameSceneIce";
+            loading.sceneName = "GameSceneIce";
 
         }
         else if (currentLevel < 20)
         {
-            loading.sceneIndex = "GameSceneIce";
+            loading.sceneName = "GameSceneIce";
 
         }
 
@@ -217,7 +217,7 @@ public class GameSceneManager : MonoBehaviour {
 
         sm.gameObject.transform.parent.SetParent(destroyObjects.transform);
         vehicle2DController.gameObject.transform.parent.SetParent(destroyObjects.transform);
-        loading.sceneIndex = "MainScene";
+        loading.sceneName = "MainScene";
         loading.gameObject.SetActive(true);
     }
 
@@ -227,7 +227,7 @@ public class GameSceneManager : MonoBehaviour {
 
         sm.gameObject.transform.parent.SetParent(destroyObjects.transform);
         vehicle2DController.gameObject.transform.parent.SetParent(destroyObjects.transform);
-        loading.sceneIndex = "MainScene";
+        loading.sceneName = "MainScene";
         loading.gameObject.SetActive(true);
     }
 
@@ -237,21 +237,21 @@ public class GameSceneManager : MonoBehaviour {
        
         if (currentLevel < 7)
         {
-            loading.sceneIndex =  "GameScene";
+            loading.sceneName =  "GameScene";
         }
         else if (currentLevel < 12)
         {
-            loading.sceneIndex = "GameSceneCity";
+            loading.sceneName = "GameSceneCity";
 
         }
         else if (currentLevel < 16)
         {
-            loading.sceneIndex = "GameSceneIce";
+            loading.sceneName = "GameSceneIce";
 
         }
         else if (currentLevel < 20)
         {
-            loading.sceneIndex = "GameSceneIce";
+            loading.sceneName = "GameSceneIce";
 
         }
 

@@ -401,13 +401,13 @@ public class GarageManager : MonoBehaviour {
         GameSceneManager.maxLevel = 19;
 
         if (GameSceneManager.currentLevel < 7)
-            loadingPanel.GetComponent<LoadingAnimation>().sceneIndex = "GameScene";
+            loadingPanel.GetComponent<LoadingAnimation>().sceneName = "GameScene";
         else if (GameSceneManager.currentLevel < 12)
-            loadingPanel.GetComponent<LoadingAnimation>().sceneIndex = "GameSceneCity";
+            loadingPanel.GetComponent<LoadingAnimation>().sceneName = "GameSceneCity";
 		else if (GameSceneManager.currentLevel < 16)
-			loadingPanel.GetComponent<LoadingAnimation>().sceneIndex = "GameSceneIce";
+			loadingPanel.GetComponent<LoadingAnimation>().sceneName = "GameSceneIce";
 		else if (GameSceneManager.currentLevel < 20)
-			loadingPanel.GetComponent<LoadingAnimation>().sceneIndex = "GameSceneIce";
+			loadingPanel.GetComponent<LoadingAnimation>().sceneName = "GameSceneIce";
         loadingPanel.GetComponent<LoadingAnimation>().goingToNextScene = true;
         loadingPanel.SetActive(true);
 

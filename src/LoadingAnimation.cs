@@ -5,11 +5,11 @@ using UnityEngine.SceneManagement;
 public class LoadingAnimation : MonoBehaviour {
 
 	// Use this for initialization
-    public string sceneIndex;
+    public string sceneName;
     private int lightIndex=0;
 	public GameObject[] lights;
     public bool startAnimation;
-    public bool x;
+    public bool allLightsOn;
     public float blinkTimer;
     private float timer;
     private float generalTimer;
@@ -36,17 +36,17 @@ public class LoadingAnimation : MonoBehaviour {
 
             generalTimer += Time.unscaledDeltaTime;
             timer += Time.unscaledDeltaTime;
-            if (timer >= blinkTimer && !x) {
+            if (timer >= blinkTimer && !allLightsOn) {
                 timer = 0;
                 lights[lightIndex].SetActive(true);
                 lightIndex++;
                 if (lightIndex == 3)
-                    x = true;
+                    allLightsOn = true;
             }
             transform.GetChild(0).gameObject.GetComponent<Image>().fillAmount = Mathf.Lerp(0f, 1f, generalTimer / 3f);
             if (transform.GetChild(0).gameObject.GetComponent<Image>().fillAmount > 0.98f) {
                 lights[2].SetActive(true);
-                SceneManager.LoadScene(sceneIndex);
+                SceneManager.LoadScene(sceneName);
             }
         }
 	}
