@@ -455,7 +455,7 @@ public class GameSceneManager : MonoBehaviour {
 
 	public void UpdateSFX()
 	{
-		sm.MusicOnOffButton();
+		sm.SoundOnOffButton();
 	}
 
 	public void UpdateMotor()

@@ -451,7 +451,7 @@ public class GarageManager : MonoBehaviour {
     }
 
     public void ChangeSfx() {
-        sm.MusicOnOffButton();
+        sm.SoundOnOffButton();
 
     }
 

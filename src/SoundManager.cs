@@ -71,7 +71,7 @@ public class SoundManager : MonoBehaviour
         audioSource.clip = null;
     }
 
-    public void MusicOnOffButton()
+    public void SoundOnOffButton()
     {
         sfxButton = GameObject.Find("SoundButton");
         if (isSoundActive == true)
