@@ -115,7 +115,6 @@ public class GarageManager : MonoBehaviour {
     public void ApplyVehiclePart(int index) {
         selectedPartIndex = index;
         string spriteIndex = string.Empty;
-        bool allUnlocked = false;
         switch (currentOpenedModificationPanel) {
             case 0:
                 spriteIndex = currentOpenedModificationPanel + "/" + vehicleIndex + "/" + index;
@@ -137,9 +136,9 @@ public class GarageManager : MonoBehaviour {
                 mainVehicle.transform.GetChild(1).gameObject.GetComponent<SpriteRenderer>().sprite = Resources.Load<Sprite>(spriteIndex);
                 Destroy(mainVehicle.transform.GetChild(0).gameObject.GetComponent<CircleCollider2D>());
                 Destroy(mainVehicle.transform.GetChild(1).gameObject.GetComponent<CircleCollider2D>());
-                CircleCollider2D col = mainVehicle.transform.GetChild(0).gameObject.AddComponent<CircleCollider2D>() as CircleCollider2D;
+                CircleCollider2D col = mainVehicle.transform.GetChild(0).gameObject.AddComponent<CircleCollider2D>();
                 col.sharedMaterial = wheelMaterial;
-                col = mainVehicle.transform.GetChild(1).gameObject.AddComponent<CircleCollider2D>() as CircleCollider2D;
+                col = mainVehicle.transform.GetChild(1).gameObject.AddComponent<CircleCollider2D>();
                 col.sharedMaterial = wheelMaterial;
                 mainVehicle.transform.GetChild(0).gameObject.GetComponent<WheelColliderScript>().CalculateOverlapCircleRadius();
                 mainVehicle.transform.GetChild(1).gameObject.GetComponent<WheelColliderScript>().CalculateOverlapCircleRadius();

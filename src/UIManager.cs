@@ -141,16 +141,10 @@ public class UIManager : MonoBehaviour
     {
         if (locked == true)
         {
-            bool coin = false;
-
-            if (totalCoin >= cost)
-                coin = true;
-
-
             BuyButton(true);
             buyButton.transform.GetChild(1).gameObject.GetComponent<Text>().text = cost.ToString();
 
-            if (coin)
+            if (totalCoin >= cost)
             {
                 buyButton.transform.GetChild(2).gameObject.GetComponent<Button>().interactable = true;
             }

@@ -117,7 +117,7 @@ public class WorldSpaceInputCheck : MonoBehaviour {
     {
         // Spawned high at (0, 11) with no rotation so it falls under gravity once made Dynamic.
         playButton.transform.position = new Vector2(0, 11);
-        playButton.transform.eulerAngles = new Vector3(0, 0, 0);
+        playButton.transform.eulerAngles = Vector3.zero;
         this.GetComponent<WorldSpaceInputCheck>().enabled = true;
         // Deactivated but played, so the effect is primed yet hidden until a tap activates it.
         particleEffect.SetActive(false);
