@@ -129,7 +129,7 @@ public static class Host
 			if (button != null) Console.WriteLine(path + ": " + (button.interactable ? "interactable" : "not interactable"));
 			if (go.GetComponent<Image>() is Image image)
 			{
-				var white = image.color.r == 1 && image.color.g == 1 && image.color.b == 1 && image.color.a == 1;
+				var white = image.color.Equals(Color.white);
 				if (image.fillAmount < 1) Console.WriteLine(path + ": filled " + image.fillAmount.ToString("F2"));
 				else if (!white) Console.WriteLine(path + ": colour " + image.color);
 				else if (button == null) Console.WriteLine(path + ": shown");

@@ -62,7 +62,7 @@ public abstract class GameTest : IDisposable
 	/// <summary>Runs frames until done holds, for at most the given seconds.</summary>
 	protected static void WaitUntil(Func<bool> done, float seconds)
 	{
-		for (int i = 0; i < seconds / 0.02f && !done(); i++) Engine.Frame();
+		for (int i = 0; i < seconds / Time.unscaledDeltaTime && !done(); i++) Engine.Frame();
 		Assert.True(done());
 	}
 
