@@ -57,7 +57,7 @@ namespace UnityEngine {
 		public static void ShakeRotation(GameObject target, Hashtable args) {
 			iTween t = Add(target, Kind.Shake, args);
 			t.a = target.transform.localEulerAngles;
-			t.b = Axes(args, new Vector3(0f, 0f, 0f));
+			t.b = Axes(args, Vector3.zero);
 		}
 
 		public static void Stop(GameObject target) {

@@ -87,7 +87,7 @@ public class EffectTests : GameTest
 		falls.gravity = true;
 		Engine.Frame();
 		var step = along.transform.position;
-		Assert.True(step.x == 0 && step.y == 0 && step.z > 0 && step.z <= 30 * 0.02f + 1e-4f, "first step " + step);
+		Assert.True(step.x == 0 && step.y == 0 && step.z > 0 && step.z <= 30 * Time.unscaledDeltaTime + 1e-4f, "first step " + step);
 		Frames(9);
 		Near(step * 10, along.transform.position);
 		Near(Physics.gravity * 0.2f, falls.transform.position);
