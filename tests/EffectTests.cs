@@ -3,7 +3,7 @@ using System.Reflection;
 using UnityEngine;
 using Xunit;
 
-/// <summary>Job 21: the effect scripts, each on objects of its own outside any scene.</summary>
+/// <summary>The effect scripts, each on objects of its own outside any scene.</summary>
 public class EffectTests : GameTest
 {
 	public EffectTests()
