@@ -85,8 +85,9 @@ public class JobTests : GameTest
 		Assert.False(Active("Wheels/Scroll/View/Items/2/Lock"));
 		Do("click Tab4", "wait 0.6", "click Tops/Scroll/View/Items/0", "wait 0.1");
 		Assert.Equal("4/0", Get<SpriteRenderer>("Vehicle0/Top").sprite.name);
-		Restart();
-		Do("wait 2", "tap PlayButton", "wait 2.5", "click Play", "wait 0.6", "click Tab1", "wait 0.6");
+		Engine.Quit();
+		ToVehicleSelect();
+		Do("click Play", "wait 0.6", "click Tab1", "wait 0.6");
 		Assert.False(Active("Wheels/Scroll/View/Items/2/Lock"));
 		Assert.Equal("1/2", Get<SpriteRenderer>("Vehicle0/FrontWheel").sprite.name);
 	}
